@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Hides the parent on player contact, so the whole grass patch disappears.
+/// </summary>
+public class GrassDetector : MonoBehaviour
+{
+    void OnTriggerEnter(Collider other)
+    {
+        if (other.CompareTag("Player"))
+        {
+            gameObject.transform.parent.gameObject.SetActive(false);
+        }
+    }
+}
