@@ -18,7 +18,8 @@ public class BackgroundController : MonoBehaviour
         int RandomNumber = Random.Range(0, textures.Length);
         GetComponent<MeshRenderer>().material.SetTexture("_MainTex", textures[RandomNumber]);
         Color planeColor = Plane.GetComponent<MeshRenderer>().material.color;
-        ColorUtility.TryParseHtmlString(ChangePlaneColor(RandomNumber), out planeColor);
+        if (ColorUtility.TryParseHtmlString(ChangePlaneColor(RandomNumber), out Color tint))
+            planeColor = tint;
         Plane.GetComponent<MeshRenderer>().material.color = planeColor;
     }
 

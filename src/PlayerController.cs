@@ -32,6 +32,7 @@ public class PlayerController : MonoBehaviour
 	public static float speed;
 	public GameObject PowerBar;
 	int HammerCount;
+	int BoostCount;
 	public Image DownloadImage;
 	public GameObject Arrow;
 	public GameObject Grass1, Grasss2;
@@ -200,6 +201,7 @@ public class PlayerController : MonoBehaviour
 			SoundManager.Instance.PlayPowerSound();
 			PowerBar.SetActive(true);
 			HammerCount += 1;
+			BoostCount += 1;
 			if (HammerCount == 3)
 			{
 				LeaderBoard.Instance.ReportAchievement(7);
@@ -223,10 +225,13 @@ public class PlayerController : MonoBehaviour
 
 	void SetOriginalSpeed()
 	{
+		speed = speed - 4;
+		BoostCount -= 1;
+		if (BoostCount > 0)
+			return;
 		PowerBar.SetActive(false);
 		PlayerBooster.SetActive(true);
 		HammerParticle.SetActive(false);
-		speed = speed - 4;
 		GetComponent<BoxCollider>().isTrigger = false;
 	}
 

@@ -246,7 +246,10 @@ public class GameTests
 		Assert.True(Logged("YOUR_ACHIEVEMENT_ID_7") && PlayerController.RUN);
 		Do("wait 0.4");
 		Assert.Equal(18, PlayerController.speed);
-		Assert.False(scene.Player.GetComponent<BoxCollider>().isTrigger || Racer.PowerBar.activeSelf);
+		Assert.True(scene.Player.GetComponent<BoxCollider>().isTrigger && Racer.PowerBar.activeSelf);
+		PlayerController.RUN = false;
+		Do("wait 4");
+		Assert.False(scene.Player.GetComponent<BoxCollider>().isTrigger || Racer.PowerBar.activeSelf || PlayerController.speed != 10);
 	}
 
 	[Fact]
