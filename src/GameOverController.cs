@@ -39,7 +39,7 @@ public class GameOverController : MonoBehaviour
 		LevelInfo.text = "Level-" + Prefences.GetCurrentLevel().ToString();
 		CurrentScore.text = currentScore.ToString();
 		CurrentGems.text = currentGems.ToString();
-		GameObject ReplayBtn = Instantiate(ReplayPrefab) as GameObject;
+		GameObject ReplayBtn = Instantiate(ReplayPrefab);
 		ReplayBtn.transform.SetParent(transform.GetChild(1).transform, false);
 
 		ReplayBtn.GetComponent<Button>().onClick.AddListener(() =>

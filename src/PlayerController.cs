@@ -89,11 +89,11 @@ public class PlayerController : MonoBehaviour
 			GameObject obj;
 			if (Prefences.GetCurrentLevel() > 9)
 			{
-				obj = Instantiate(Levels[9]) as GameObject;
+				obj = Instantiate(Levels[9]);
 			}
 			else
 			{
-				obj = Instantiate(Levels[Prefences.GetCurrentLevel()]) as GameObject;
+				obj = Instantiate(Levels[Prefences.GetCurrentLevel()]);
 			}
 
 			obj.transform.position = new Vector3(0, 0, ZPosition);
@@ -134,7 +134,7 @@ public class PlayerController : MonoBehaviour
 			gameObject.GetComponent<BoxCollider>().enabled = false;
 			RUN = false;
 			SpaceEffect.SetActive(false);
-			GameObject bomb = Instantiate(Bombhit, transform.position, Quaternion.identity) as GameObject;
+			GameObject bomb = Instantiate(Bombhit, transform.position, Quaternion.identity);
 			bomb.transform.rotation = Quaternion.Euler(new Vector3(-90, 0, 0));
 			Destroy(bomb, 3f);
 			Invoke("ShowContinueDialog", 1f);
@@ -159,11 +159,11 @@ public class PlayerController : MonoBehaviour
 			GameObject particle = null;
 			if (other.CompareTag("Ring"))
 			{
-				particle = Instantiate(ParticleCube, other.transform.position, other.transform.rotation) as GameObject;
+				particle = Instantiate(ParticleCube, other.transform.position, other.transform.rotation);
 			}
 			else
 			{
-				particle = Instantiate(ParticleHex, other.transform.position, other.transform.rotation) as GameObject;
+				particle = Instantiate(ParticleHex, other.transform.position, other.transform.rotation);
 			}
 			foreach (Transform child in particle.transform)
 			{
@@ -188,14 +188,14 @@ public class PlayerController : MonoBehaviour
 			Prefences.SetTotalGems(gems);
 			GameOverController.currentGems = currentGems;
 			other.gameObject.SetActive(false);
-			GameObject gempart = Instantiate(GemsParticle, other.transform.parent.transform.position, other.transform.parent.transform.rotation) as GameObject;
+			GameObject gempart = Instantiate(GemsParticle, other.transform.parent.transform.position, other.transform.parent.transform.rotation);
 			gempart.transform.parent = null;
 			Destroy(gempart, 3f);
 		}
 
 		if (other.CompareTag("Hammer"))
 		{
-			GameObject flare = Instantiate(Flare, transform) as GameObject;
+			GameObject flare = Instantiate(Flare, transform);
 			flare.transform.position = transform.position;
 			Destroy(flare, 1f);
 			SoundManager.Instance.PlayPowerSound();
