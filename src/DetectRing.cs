@@ -84,7 +84,7 @@ public class DetectRing : MonoBehaviour
                 Time.timeScale = 0.1f;
             }
             GameObject Effect = Instantiate(RingAnim);
-            Effect.transform.position = transform.parent.transform.position;
+            Effect.transform.position = transform.parent.position;
             Destroy(Effect, 0.15f);
             if (UpdateLevelBar!=null)
             {

@@ -40,7 +40,7 @@ public class GameOverController : MonoBehaviour
 		CurrentScore.text = currentScore.ToString();
 		CurrentGems.text = currentGems.ToString();
 		GameObject ReplayBtn = Instantiate(ReplayPrefab);
-		ReplayBtn.transform.SetParent(transform.GetChild(1).transform, false);
+		ReplayBtn.transform.SetParent(transform.GetChild(1), false);
 
 		ReplayBtn.GetComponent<Button>().onClick.AddListener(() =>
 		{
@@ -87,13 +87,13 @@ public class GameOverController : MonoBehaviour
 
 	public void Rate(Button b)
 	{
-		b.gameObject.transform.DOShakeScale(0.2f, 1f, 1, 90, true);
+		b.transform.DOShakeScale(0.2f, 1f, 1, 90, true);
 		Application.OpenURL(body);
 	}
 
 	public void Share(Button b)
 	{
-		b.gameObject.transform.DOShakeScale(0.2f, 1f, 1, 90, true);
+		b.transform.DOShakeScale(0.2f, 1f, 1, 90, true);
 		AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
 		AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent");
 		intentObject.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SEND"));
@@ -109,7 +109,7 @@ public class GameOverController : MonoBehaviour
 
 	public void Reward(Button b)
 	{
-		b.gameObject.transform.DOShakeScale(0.2f, 1f, 1, 90, true);
+		b.transform.DOShakeScale(0.2f, 1f, 1, 90, true);
 	}
 
 	public void HomeBtn()

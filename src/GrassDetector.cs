@@ -9,7 +9,7 @@ public class GrassDetector : MonoBehaviour
     {
         if (other.CompareTag("Player"))
         {
-            gameObject.transform.parent.gameObject.SetActive(false);
+            transform.parent.gameObject.SetActive(false);
         }
     }
 }

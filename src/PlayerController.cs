@@ -188,7 +188,7 @@ public class PlayerController : MonoBehaviour
 			Prefences.SetTotalGems(gems);
 			GameOverController.currentGems = currentGems;
 			other.gameObject.SetActive(false);
-			GameObject gempart = Instantiate(GemsParticle, other.transform.parent.transform.position, other.transform.parent.transform.rotation);
+			GameObject gempart = Instantiate(GemsParticle, other.transform.parent.position, other.transform.parent.rotation);
 			gempart.transform.parent = null;
 			Destroy(gempart, 3f);
 		}
