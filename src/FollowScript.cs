@@ -16,7 +16,6 @@ public class FollowScript : MonoBehaviour
     {
         Vector3 follow = ObjectToFollow.transform.position - offset;
         // At 60 fps, each frame closes about 5/60 of the gap.
-        Vector3 toBeSet = Vector3.Lerp(transform.position, follow, followSharpness * Time.deltaTime);
-        transform.position = toBeSet;
+        transform.position = Vector3.Lerp(transform.position, follow, followSharpness * Time.deltaTime);
     }
 }

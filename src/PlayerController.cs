@@ -184,8 +184,7 @@ public class PlayerController : MonoBehaviour
 		if (other.CompareTag("Diamond"))
 		{
 			currentGems += 1;
-			int gems = Prefences.GetTotalGems() + 1;
-			Prefences.SetTotalGems(gems);
+			Prefences.SetTotalGems(Prefences.GetTotalGems() + 1);
 			GameOverController.currentGems = currentGems;
 			other.gameObject.SetActive(false);
 			GameObject gempart = Instantiate(GemsParticle, other.transform.parent.position, other.transform.parent.rotation);
@@ -271,10 +270,7 @@ public class PlayerController : MonoBehaviour
 	public void OpenAppLink()
 	{
 		string Id = "https://play.google.com/store/apps/details?id=";
-		string appId;
-		appId = ServerController.Instance.PlayerObj.package_name;
-		string AppLink = Id + appId;
-		Application.OpenURL(AppLink);
+		Application.OpenURL(Id + ServerController.Instance.PlayerObj.package_name);
 	}
 
 }
