@@ -30,12 +30,12 @@ public class ContiuneController : MonoBehaviour
 
     private void Update()
     {
-        if(UAE.AddFinished == true)
+        if(UAE.AdFinished == true)
         {
             PlayerController.RUN = true;
             this.gameObject.SetActive(false);
             // Cleared so the next enable does not resume straight away.
-            UAE.AddFinished = false;
+            UAE.AdFinished = false;
             PlayerController.Instance.StartCoroutine(PlayerController.Instance.StartRestartCounter());
         }
     }

@@ -38,13 +38,13 @@ public class DetectRing : MonoBehaviour
     {
         GameObject levelObj;
         // Levels are placed 30 units ahead of this object on z.
-        float temp = transform.position.z + 30;
+        float ZPosition = transform.position.z + 30;
         // Beyond level 9, the last prefab in Levels is reused.
         if (Prefences.GetCurrentLevel() > 9)
             levelObj = Instantiate(Levels[Levels.Length-1]);
         else
             levelObj = Instantiate(Levels[Prefences.GetCurrentLevel()]);
-        levelObj.transform.position = new Vector3(0, 0, temp);
+        levelObj.transform.position = new Vector3(0, 0, ZPosition);
         levelObj.GetComponent<PoolManager>().ChangeColor();
         RingAnimation(levelObj);
        
@@ -104,21 +104,21 @@ public class DetectRing : MonoBehaviour
         Racer.GetComponent<SkinnedMeshRenderer>().material.SetTexture("_MainTex", Textures[PlayerController.ColorToTrigger]);
         LastRingOfLevel = CurrentLevel.transform.GetChild(CurrentLevel.transform.childCount - 1).gameObject;
 
-        float temp = transform.position.z + 30;
+        float ZPosition = transform.position.z + 30;
         if (Prefences.GetCurrentLevel() > 9)
         {
           
             // levelNumber is never reset, so once it is 9, index 9 is used from then on.
             levelNumber = 9;
             // Later levels sit 90 units ahead instead of 30.
-            temp = temp + 60;
+            ZPosition = ZPosition + 60;
         }
          GameObject levelObj;
                 if (levelNumber == 9) { 
                    levelObj = Instantiate(Levels[levelNumber]); }
                 else
                    levelObj = Instantiate(Levels[Prefences.GetCurrentLevel()]);
-            levelObj.transform.position = new Vector3(0, 0, temp);
+            levelObj.transform.position = new Vector3(0, 0, ZPosition);
 
 
          RingAnimation(levelObj);  
@@ -135,24 +135,24 @@ public class DetectRing : MonoBehaviour
     void RingAnimation(GameObject obj)
     {
         int Count = 0;
-        foreach (Transform childtra in obj.transform)
+        foreach (Transform child in obj.transform)
         {
             // The placed position is kept as the tween target before the ring is moved.
-            Vector3 vec = childtra.position;
+            Vector3 placedPosition = child.position;
             // Rings alternate between starting at x -5 and x 5, and each slides back into place
             // over two seconds.
             if (Count == 0)
             {
-                childtra.position = new Vector3(-5, 5, childtra.position.z);
-                childtra.gameObject.SetActive(true);
-                childtra.DOMove(vec,2f);
+                child.position = new Vector3(-5, 5, child.position.z);
+                child.gameObject.SetActive(true);
+                child.DOMove(placedPosition,2f);
                 Count = 1;
             }
             else
             {
-                childtra.position = new Vector3(5, 5, childtra.position.z);
-                childtra.gameObject.SetActive(true);
-                childtra.DOMove(vec, 2f);
+                child.position = new Vector3(5, 5, child.position.z);
+                child.gameObject.SetActive(true);
+                child.DOMove(placedPosition, 2f);
                 Count = 0;
             }
         }

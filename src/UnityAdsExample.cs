@@ -3,7 +3,7 @@ using UnityEngine.Advertisements;
 public class UnityAdsExample
 {
 	public bool IsReady;
-	public bool AddFinished;
+	public bool AdFinished;
 
 	public void ReadyAd()
 	{
@@ -26,6 +26,6 @@ public class UnityAdsExample
 	void HandleShowResult(ShowResult result)
 	{
 		if (result == ShowResult.Finished)
-			AddFinished = true;
+			AdFinished = true;
 	}
 }
